@@ -3,15 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using System.Windows.Documents;
-using System.Windows.Ink;
 using System.Windows.Media;
 using System.Windows.Media.Animation;
-using System.Windows.Shapes;
 using Visifire.Charts;
 using SLMitsuControls;
-using System.Windows.Resources;
-using System.Windows.Browser;
 using SLWCFFlipBook.PoshboardWCFRef;
 
 namespace SLWCFFlipBook
