@@ -84,8 +84,7 @@ namespace System.Windows
 
     public class PropertyPath
     {
-        public PropertyPath(string path) { Path = path; }
-        public string Path { get; }
+        public PropertyPath(string path) { }
     }
 
     public class UIElement
@@ -202,8 +201,7 @@ namespace System.Windows.Media
 
     public class SolidColorBrush : Brush
     {
-        public SolidColorBrush(Color color) { Color = color; }
-        public Color Color { get; }
+        public SolidColorBrush(Color color) { }
     }
 
     public class Transform { }
