@@ -155,7 +155,7 @@ namespace SLWCFFlipBook
 
         void webService_ExecutePowerShellCodeCompleted(object sender, ExecutePowerShellCodeCompletedEventArgs e)
         {
-            CreateChart(e.Result);
+            CreateChart(e.Error == null ? e.Result : e.Error.Message);
         }
         private void CreateChart(string chartsdata)
         {

@@ -99,6 +99,11 @@ public class PageTests
         listener.Start();
         var port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
+        SynchronizationContext.SetSynchronizationContext(null);
+        var unanswered = Start("@PowerShellCode@", new Uri($"http://127.0.0.1:{port}/ClientBin/SLWCFFlipBook.xap"));
+        Named<Button>(unanswered, "btnExecute").LeftClick();
+        Assert.True(SpinWait.SpinUntil(() => unanswered.VisifirePages != null, 60000));
+        Assert.Contains("127.0.0.1", Assert.Single(unanswered.VisifirePages).ToString());
         using var service = Process.Start("dotnet", $"run --no-build --project ../../../../stubs/PowerShellService --urls http://127.0.0.1:{port}");
         try
         {
@@ -107,7 +112,6 @@ public class PageTests
                 try { new TcpClient("127.0.0.1", port).Dispose(); return true; }
                 catch (SocketException) { Thread.Sleep(200); return false; }
             }, 60000));
-            SynchronizationContext.SetSynchronizationContext(null);
             var page = Start("@PowerShellCode@", new Uri($"http://127.0.0.1:{port}/ClientBin/SLWCFFlipBook.xap"));
             Named<Button>(page, "btnRotate").LeftClick();
             Named<TextBox>(page, "txtPoshCode").Text = "\"Tµµ£ColumnµColumnµ£AµBµ£xµyµ£$(1+1)¤3µ4¤5µ£§Pµµ£Pieµ£Sµ£uµvµ£6µ7µ£\"";
