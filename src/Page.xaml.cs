@@ -155,6 +155,7 @@ namespace SLWCFFlipBook
 
         void webService_ExecutePowerShellCodeCompleted(object sender, ExecutePowerShellCodeCompletedEventArgs e)
         {
+            ((Service1Client)sender).CloseAsync();
             CreateChart(e.Error == null ? e.Result : e.Error.Message);
         }
         private void CreateChart(string chartsdata)
