@@ -144,11 +144,21 @@ namespace SLWCFFlipBook
         {
             if(Application.Current.Host.Content.IsFullScreen == true)
             {
-                
+                front.Width = Application.Current.Host.Content.ActualWidth;
+                front.Height = Application.Current.Host.Content.ActualHeight;
+                LayoutRoot.Width = Application.Current.Host.Content.ActualWidth;
+                LayoutRoot.Height = Application.Current.Host.Content.ActualHeight;
+                book.Width = Application.Current.Host.Content.ActualWidth * 0.9;
+                book.Height = Application.Current.Host.Content.ActualHeight;
             }
             else
             {
-                
+                front.Width = width;
+                front.Height = height;
+                LayoutRoot.Width = width;
+                LayoutRoot.Height = height;
+                book.Width = width * 0.9;
+                book.Height = height;
             }
             
         }
