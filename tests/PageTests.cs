@@ -99,8 +99,9 @@ public class PageTests
         listener.Start();
         var port = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
+        var source = new Uri($"http://127.0.0.1:{port}/ClientBin/SLWCFFlipBook.xap");
         SynchronizationContext.SetSynchronizationContext(null);
-        var unanswered = Start("@PowerShellCode@", new Uri($"http://127.0.0.1:{port}/ClientBin/SLWCFFlipBook.xap"));
+        var unanswered = Start("@PowerShellCode@", source);
         Named<Button>(unanswered, "btnExecute").LeftClick();
         Assert.True(SpinWait.SpinUntil(() => unanswered.VisifirePages != null, 60000));
         Assert.Contains("127.0.0.1", Assert.Single(unanswered.VisifirePages).ToString());
@@ -112,7 +113,7 @@ public class PageTests
                 try { new TcpClient("127.0.0.1", port).Dispose(); return true; }
                 catch (SocketException) { Thread.Sleep(200); return false; }
             }, 60000));
-            var page = Start("@PowerShellCode@", new Uri($"http://127.0.0.1:{port}/ClientBin/SLWCFFlipBook.xap"));
+            var page = Start("@PowerShellCode@", source);
             Named<Button>(page, "btnRotate").LeftClick();
             Named<TextBox>(page, "txtPoshCode").Text = "\"Tµµ£ColumnµColumnµ£AµBµ£xµyµ£$(1+1)¤3µ4¤5µ£§Pµµ£Pieµ£Sµ£uµvµ£6µ7µ£\"";
             Named<Button>(page, "btnExecute").LeftClick();
