@@ -93,8 +93,7 @@ namespace SLWCFFlipBook
         {
             Service1Client webService = new Service1Client();
             webService.ExecutePowerShellCodeCompleted += webService_ExecutePowerShellCodeCompleted;
-            string s = txtPoshCode.Text.ToString();
-            webService.ExecutePowerShellCodeAsync(s);
+            webService.ExecutePowerShellCodeAsync(txtPoshCode.Text);
             if (_front)
             {
 
@@ -204,10 +203,8 @@ namespace SLWCFFlipBook
 
 
 
-                string cd = chartsdata;
                 // Visifire 
-                string info = cd;
-                foreach(string a in info.Split('§'))
+                foreach(string a in chartsdata.Split('§'))
                 {
                     // Check if array
                     // element is not empty
@@ -306,12 +303,10 @@ namespace SLWCFFlipBook
                                 var cln = points.Split('µ')[j];
                                 foreach (string value in cln.Split('¤'))
                                 {
-                                    string clm = value;
-
-                                    if (clm != "")
+                                    if (value != "")
                                     {
                                         DataPoint dtPoint = new DataPoint();
-                                        dtPoint.YValue = Convert.ToDouble(clm);
+                                        dtPoint.YValue = Convert.ToDouble(value);
                                         dtPoint.AxisXLabel = labels.Split('µ')[y];
                                         ds.DataPoints.Add(dtPoint);
                                         y++;
@@ -329,11 +324,10 @@ namespace SLWCFFlipBook
                                     var cln = points.Split('µ')[i];
                                     foreach (string value in cln.Split('¤'))
                                     {
-                                        string clm = value;
-                                        if (clm != "")
+                                        if (value != "")
                                         {
                                             DataPoint dtPoint = new DataPoint();
-                                            dtPoint.YValue = Convert.ToDouble(clm);
+                                            dtPoint.YValue = Convert.ToDouble(value);
                                             dtPoint.AxisXLabel = labels.Split('µ')[i];
                                             ds.DataPoints.Add(dtPoint);
                                         }
@@ -384,9 +378,8 @@ namespace SLWCFFlipBook
                 currentDeg += amountToFlip;
                 double currentRad = currentDeg * (Math.PI / 180);
                 double scaleX = Math.Cos(currentRad);
-                double finScale = 1 / (1 / scaleX);
                 DiscreteDoubleKeyFrame dkfFrontCaptureFlip = new DiscreteDoubleKeyFrame();
-                dkfFrontCaptureFlip.Value = scaleX * finScale;
+                dkfFrontCaptureFlip.Value = scaleX * scaleX;
                 tsLastFrame = TimeSpan.FromMilliseconds(keyframes * 7);
                 isFlippingSwitch = scaleX < 0 ? 1 : 0;
                 if (isFlippingSwitch == 1 && tsIndex.Ticks == 0)
