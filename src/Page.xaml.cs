@@ -187,7 +187,6 @@ namespace SLWCFFlipBook
             }
             else
             {
-                VisifirePages = new List<Control>();
                 TextBox t2 = new TextBox();
                 t2.Text = "Your scripts\r\n";
                 t2.Text = t2.Text + "inside\r\n";
@@ -372,7 +371,6 @@ namespace SLWCFFlipBook
             TimeSpan tsIndex = new TimeSpan();
             int keyframes = 1;
             DoubleAnimationUsingKeyFrames aniCaptureFlip = new DoubleAnimationUsingKeyFrames();
-            tsLastFrame = new TimeSpan();
             while (currentDeg != (isFlippingSwitch * 180))
             {
                 currentDeg += amountToFlip;
