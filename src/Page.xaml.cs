@@ -172,33 +172,33 @@ namespace SLWCFFlipBook
             VisifirePages = new List<Control>();
             if (!chartsdata.Contains('§'))
             {
-                TextBox t3 = new TextBox();
-                t3.Text = chartsdata;
-                t3.VerticalAlignment = VerticalAlignment.Stretch;
-                t3.TextAlignment = TextAlignment.Center;
-                t3.TextWrapping = TextWrapping.Wrap;
-                t3.FontSize = 25;
-                t3.Background = new SolidColorBrush(Colors.Black);
-                t3.Foreground = new SolidColorBrush(Colors.White);
-                t3.OpacityMask = new SolidColorBrush(Colors.White);
-                t3.Opacity = 0.8;
-                VisifirePages.Add(t3);
+                TextBox textPage = new TextBox();
+                textPage.Text = chartsdata;
+                textPage.VerticalAlignment = VerticalAlignment.Stretch;
+                textPage.TextAlignment = TextAlignment.Center;
+                textPage.TextWrapping = TextWrapping.Wrap;
+                textPage.FontSize = 25;
+                textPage.Background = new SolidColorBrush(Colors.Black);
+                textPage.Foreground = new SolidColorBrush(Colors.White);
+                textPage.OpacityMask = new SolidColorBrush(Colors.White);
+                textPage.Opacity = 0.8;
+                VisifirePages.Add(textPage);
                 this.book.SetData(this);
             }
             else
             {
-                TextBox t2 = new TextBox();
-                t2.Text = "Your scripts\r\n";
-                t2.Text = t2.Text + "inside\r\n";
-                t2.Text = t2.Text + "Mitsu Flipbook Control\r\n";
-                t2.VerticalAlignment = VerticalAlignment.Stretch;
-                t2.TextAlignment = TextAlignment.Center;
-                t2.FontSize = 25;
-                t2.Background = new SolidColorBrush(Colors.Black);
-                t2.Foreground = new SolidColorBrush(Colors.White);
-                t2.OpacityMask = new SolidColorBrush(Colors.White);
-                t2.Opacity = 0.8;
-                VisifirePages.Add(t2);
+                TextBox coverPage = new TextBox();
+                coverPage.Text = "Your scripts\r\n";
+                coverPage.Text = coverPage.Text + "inside\r\n";
+                coverPage.Text = coverPage.Text + "Mitsu Flipbook Control\r\n";
+                coverPage.VerticalAlignment = VerticalAlignment.Stretch;
+                coverPage.TextAlignment = TextAlignment.Center;
+                coverPage.FontSize = 25;
+                coverPage.Background = new SolidColorBrush(Colors.Black);
+                coverPage.Foreground = new SolidColorBrush(Colors.White);
+                coverPage.OpacityMask = new SolidColorBrush(Colors.White);
+                coverPage.Opacity = 0.8;
+                VisifirePages.Add(coverPage);
 
 
 
